@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class Explosion : MonoBehaviour {
+
+	public string AnimationName;
+
+	public void SetSize(float size) {
+		transform.localScale = new Vector3(size, size, size);
+	}
+
+	void Update () {
+		AnimatorStateInfo CurrentStateName = GetComponent<Animator>().GetCurrentAnimatorStateInfo(0); 
+
+		if (!CurrentStateName.IsName(AnimationName)) {
+			Destroy(gameObject);
+		}
+	}
+
+}
