@@ -24,6 +24,10 @@ public class JobTests {
 
 	static void Run(float seconds) { Program.Run(seconds); }
 	static void Axis(string name, float value) { Input.axes[name] = value; }
+	static void Press(string button) {
+		Input.Press(button);
+		Run(0.1f);
+	}
 	static GameObject Find(string name) { return GameObject.Find(name); }
 	static T Get<T>(string name) { return Find(name).GetComponent<T>(); }
 	static string Scene { get { return Engine.scenes[Application.loadedLevel].name; } }
@@ -34,8 +38,7 @@ public class JobTests {
 	static void Play(bool waves = false) {
 		Input.pads = 2;
 		Run(0.1f);
-		Input.Press("1_Start");
-		Run(0.1f);
+		Press("1_Start");
 		Find("Waves").SetActive(waves);
 	}
 
@@ -61,16 +64,14 @@ public class JobTests {
 		Assert.True(Find("Player 1 not connected") && Find("Player 2 not connected"));
 		Assert.False(Find("Player 1 connected") || Find("Player 2 connected") || Find("Press Start"));
 		Input.pads = 1;
-		Input.Press("1_Start");
-		Run(0.1f);
+		Press("1_Start");
 		Assert.True(Find("Player 1 connected") && Find("Player 2 not connected"));
 		Assert.False(Find("Player 1 not connected") || Find("Player 2 connected") || Find("Press Start"));
 		Assert.Equal("Menu", Scene);
 		Input.pads = 2;
 		Run(0.1f);
 		Assert.True(Find("Player 1 connected") && Find("Player 2 connected") && Find("Press Start"));
-		Input.Press("2_Start");
-		Run(0.1f);
+		Press("2_Start");
 		Assert.Equal("Main", Scene);
 	}
 
@@ -96,15 +97,13 @@ public class JobTests {
 		Run(0.1f);
 		Assert.Equal(0, Time.timeScale);
 		Assert.Equal("Player 1 wins !\nScore : 30 points.", Get<UILabel>("Game Over Label").text);
-		Input.Press("1_Start");
-		Run(0.1f);
+		Press("1_Start");
 		Assert.Equal(1, Time.timeScale);
 		Assert.Equal("5000", Get<UILabel>("Enemy Score").text);
 		Assert.False(Find("Game Over"));
 		Get<GameManifest>("Game Controller").EnemyScore = -1;
 		Run(0.1f);
-		Input.Press("2_Select");
-		Run(0.1f);
+		Press("2_Select");
 		Assert.Equal("Menu", Scene);
 		Assert.Equal(1, Time.timeScale);
 	}
@@ -123,18 +122,14 @@ public class JobTests {
 	[Fact]
 	public void StartPausesAndResumes() {
 		Play();
-		Input.Press("2_Start");
-		Run(0.1f);
+		Press("2_Start");
 		Assert.Equal((0f, 0.2f), (Time.timeScale, AudioListener.volume));
 		Assert.True(Find("Pause"));
-		Input.Press("1_Start");
-		Run(0.1f);
+		Press("1_Start");
 		Assert.Equal((1f, 1f), (Time.timeScale, AudioListener.volume));
 		Assert.False(Find("Pause"));
-		Input.Press("1_Start");
-		Run(0.1f);
-		Input.Press("1_Select");
-		Run(0.1f);
+		Press("1_Start");
+		Press("1_Select");
 		Assert.Equal("Menu", Scene);
 		Assert.Equal(1, Time.timeScale);
 	}
