@@ -73,8 +73,8 @@ namespace UnityEngine {
 				for (int j = i + 1; j < boxes.Count; j++) {
 					BoxCollider2D a = boxes[i], b = boxes[j];
 					if (Physics2D.ignored[a.gameObject.layer, b.gameObject.layer]) continue;
-					Vector3 d = b.transform.position - a.transform.position;
-					float overlapX = Extent(a).x + Extent(b).x - Mathf.Abs(d.x), overlapY = Extent(a).y + Extent(b).y - Mathf.Abs(d.y);
+					Vector3 d = b.transform.position - a.transform.position, reach = Extent(a) + Extent(b);
+					float overlapX = reach.x - Mathf.Abs(d.x), overlapY = reach.y - Mathf.Abs(d.y);
 					if (overlapX <= 0 || overlapY <= 0) continue;
 					now.Add((a, b));
 					bool trigger = a.isTrigger || b.isTrigger;
