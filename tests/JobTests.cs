@@ -131,7 +131,7 @@ public class JobTests {
 		Press("1_Start");
 		Press("1_Select");
 		Assert.Equal("Menu", Scene);
-		Assert.Equal(1, Time.timeScale);
+		Assert.Equal((1f, 1f), (Time.timeScale, AudioListener.volume));
 	}
 
 	[Fact]

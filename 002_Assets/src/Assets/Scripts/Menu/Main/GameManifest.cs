@@ -103,6 +103,8 @@ public class GameManifest : MonoBehaviour
             {
                 // Reset game time
                 Time.timeScale = 1;
+                // Restore music volume
+                AudioListener.volume = 1;
 
                 Application.LoadLevel("Menu");
             }
