@@ -199,8 +199,11 @@ public class JobTests {
 		Run(3);
 		Get<PlayerManifest>("Player 1").AddScore(40);
 		Find("Player 1").SendMessage("Hit", new HitInfo { damage = 5 });
+		Find("Player 1").SendMessage("Hit", new HitInfo { damage = 5 });
 		Assert.Equal(0, Get<PlayerManifest>("Player 1").Score);
 		Assert.Equal(5040, Get<GameManifest>("Game Controller").EnemyScore);
+		Run(3.1f);
+		Assert.Equal((-4f, 1), (Position("Player 1").x, Lines("[speakers] explosion")));
 	}
 
 	// Player 1 walks from (-4, 0) onto the collectible at (0, 3) once it shows, then steps down to (0, 1.5).

@@ -31,6 +31,9 @@ public class PlayerCollisions : MonoBehaviour {
 	}
 
 	private void Hit(HitInfo infos) {
+		if (IsDead()) {
+			return;
+		}
 		if (!shielded) {
 			manifest.HP -= infos.damage;
 		}
