@@ -90,7 +90,10 @@ public class JobTests {
 		Play();
 		Assert.Equal("5000", Get<UILabel>("Enemy Score").text);
 		Get<PlayerManifest>("Player 1").AddScore(30);
-		Spawn("LightShip", 0, 4).SendMessage("Hit", new HitInfo());
+		GameObject ship = Spawn("LightShip", 0, 4);
+		// Two bullets in the same step.
+		ship.SendMessage("Hit", new HitInfo());
+		ship.SendMessage("Hit", new HitInfo());
 		Run(0.1f);
 		Assert.Equal("4990", Get<UILabel>("Enemy Score").text);
 		Get<GameManifest>("Game Controller").EnemyScore = 0;

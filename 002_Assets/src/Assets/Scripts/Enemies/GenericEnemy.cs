@@ -20,6 +20,8 @@ public class GenericEnemy : MonoBehaviour
 
     void Hit(HitInfo infos)
     {
+        if (IsDead())
+            return;
         HP -= infos.damage;
 
         if (IsDead())
