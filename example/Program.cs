@@ -30,7 +30,7 @@ public static class Program {
 		Meets("Collectible", "Player1", "Player2");
 		Meets("Player1Bullet", "Player2", "DeathZone");
 		Meets("Player2Bullet", "Player1", "DeathZone");
-		// Players do not meet: two dead players both wait at the same far place and would kill each other again.
+		// Players pass through each other.
 		Ignore("Player1", "Player2");
 		Ignore("EnemyBullet", "Enemy");
 		Ignore("Enemy", "Enemy");
@@ -116,7 +116,20 @@ public static class Program {
 		dragon.explosionPrefab = explosion;
 		dragon.bulletPrefab = bullet;
 
-		// The waves come before the game controller, so that a game over they call is seen by its Update in the same frame.
+		GameObject controller = Obj("Game Controller");
+		controller.tag = "GameController";
+		GameManifest game = Add<GameManifest>(controller, "GamepadController");
+		game.gameOverScreen = Obj("Game Over");
+		game.gameOverLabel = Obj("Game Over Label");
+		game.gameOverLabel.transform.parent = game.gameOverScreen.transform;
+		game.gameOverLabel.AddComponent<UILabel>();
+		game.gameOverScreen.SetActive(false);
+		game.pauseScreen = Obj("Pause");
+		game.pauseScreen.SetActive(false);
+		game.enemyScoreLabel = Obj("Enemy Score", 0, 4.5f);
+		game.enemyScoreLabel.AddComponent<UILabel>();
+		game.players = new[] { Player(1, -4, bullet, shadowBullet, shadow, explosion), Player(2, 4, bullet, shadowBullet, shadow, explosion) };
+
 		GameObject waves = Obj("Waves");
 		waves.AddComponent<WaveManager>();
 		Wave(waves, Enemy<LightShip>("LightShip", 1, 1, 10, explosion, enemyBullet), 0, 3, 3, 60);
@@ -133,20 +146,6 @@ public static class Program {
 		GameObject boss = Enemy<DarkDragon>("Dark Dragon", 3, 30, 500, explosion, enemyBullet);
 		boss.GetComponent<DarkDragon>().shootSound = Sound(boss, "boss shot");
 		Wave(waves, boss, 0, 1, 3, 100);
-
-		GameObject controller = Obj("Game Controller");
-		controller.tag = "GameController";
-		GameManifest game = Add<GameManifest>(controller, "GamepadController");
-		game.gameOverScreen = Obj("Game Over");
-		game.gameOverLabel = Obj("Game Over Label");
-		game.gameOverLabel.transform.parent = game.gameOverScreen.transform;
-		game.gameOverLabel.AddComponent<UILabel>();
-		game.gameOverScreen.SetActive(false);
-		game.pauseScreen = Obj("Pause");
-		game.pauseScreen.SetActive(false);
-		game.enemyScoreLabel = Obj("Enemy Score", 0, 4.5f);
-		game.enemyScoreLabel.AddComponent<UILabel>();
-		game.players = new[] { Player(1, -4, bullet, shadowBullet, shadow, explosion), Player(2, 4, bullet, shadowBullet, shadow, explosion) };
 
 		GameObject music = Obj("Music");
 		music.tag = "MusicController";

@@ -338,6 +338,8 @@ public class JobTests {
 		foreach (var wave in spawned.GroupBy(s => s.name))
 			Assert.All(wave.Zip(wave.Skip(1), (a, b) => b.time - a.time), delay => Assert.InRange(delay, 1, 2.02f));
 		Assert.Equal(0, Time.timeScale);
+		Press("1_Start");
+		Assert.Equal(("Main", 1f), (Scene, Time.timeScale));
 	}
 
 	[Fact]

@@ -37,6 +37,7 @@ public class WaveManager : MonoBehaviour {
 			activeWave = waves[activeWaveID].GetComponent<WaveGenerator>();
 			activeWave.Invoke("StartGenerator", activeWave.startDelay);
 		} else {
+			enabled = false;
 			if (launchGameOverAtEnd) {
 				GameObject gameController = GameObject.FindGameObjectWithTag("GameController");
 				gameController.GetComponent<GameManifest>().GameOver();
