@@ -9,9 +9,9 @@ public class Explosion : MonoBehaviour {
 	}
 
 	void Update () {
-		AnimatorStateInfo CurrentStateName = GetComponent<Animator>().GetCurrentAnimatorStateInfo(0); 
+		AnimatorStateInfo currentState = GetComponent<Animator>().GetCurrentAnimatorStateInfo(0); 
 
-		if (!CurrentStateName.IsName(AnimationName)) {
+		if (!currentState.IsName(AnimationName)) {
 			Destroy(gameObject);
 		}
 	}
