@@ -63,7 +63,7 @@ public class Zeppelin : MonoBehaviour
             Vector2 canonDir = new Vector2(Mathf.Cos(transform.rotation.eulerAngles.z * Mathf.Deg2Rad), Mathf.Sin(transform.rotation.eulerAngles.z * Mathf.Deg2Rad));
             Vector2 canonPos = new Vector2(transform.position.x + canonDistance * canonDir.x, transform.position.y + canonDistance * canonDir.y);
 
-            GameObject bullet = Instantiate(bulletPrefab, canonPos, transform.rotation) as GameObject;
+            Instantiate(bulletPrefab, canonPos, transform.rotation);
             lastShot = Time.time;
         }
     }

@@ -9,7 +9,7 @@ public class ArenaWall : MonoBehaviour
 	void Awake ()
     {
         Vector3 scrSize = new Vector3(Screen.width, Screen.height, 0);
-        arenaSize = (Vector2)Camera.main.ScreenToWorldPoint(scrSize);
+        arenaSize = Camera.main.ScreenToWorldPoint(scrSize);
     }
 
     void Start ()
